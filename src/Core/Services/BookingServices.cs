@@ -36,7 +36,7 @@ namespace Core.Services
     public async Task<List<BookingModel>> GetAllBookings()
     {
         List<BookingModel> bookings = new List<BookingModel>();
-        var iCalanderBookings = await _icalServices.GetBookingsFromUrl("https://www.airbnb.com/calendar/ical/LISTING_ID.ics?s=ICAL_EXPORT_SECRET");
+        var iCalanderBookings = await _icalServices.GetBookingsFromUrl(Environment.GetEnvironmentVariable("AIRBNB_ICAL_URL") ?? "https://www.airbnb.com/calendar/ical/LISTING_ID.ics?s=ICAL_EXPORT_SECRET");
         if(iCalanderBookings != null && iCalanderBookings.Count > 0){
             bookings.AddRange(iCalanderBookings);
         }

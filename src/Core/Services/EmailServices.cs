@@ -17,9 +17,9 @@ namespace Core.Services
             emailSender = "bookings@rental.example";
             _smtpClient = new SmtpClient
             {
-                Host = "smtp.gmail.com",
-                Port = 587,
-                EnableSsl = true,
+                Host = Environment.GetEnvironmentVariable("SMTP_HOST") ?? "smtp.gmail.com",
+                Port = int.Parse(Environment.GetEnvironmentVariable("SMTP_PORT") ?? "587"),
+                EnableSsl = Environment.GetEnvironmentVariable("SMTP_SSL") != "false",
                 UseDefaultCredentials = false,
                 Credentials = new System.Net.NetworkCredential(emailSender, "SMTP_APP_PASSWORD")
             };
