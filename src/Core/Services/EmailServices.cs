@@ -3,7 +3,7 @@ using Core.Models;
 
 namespace Core.Services
 {
-    public class EmailServices
+    public class EmailServices : IDisposable
     {
         private readonly SmtpClient _smtpClient;
         private readonly string emailSender;
@@ -98,6 +98,11 @@ namespace Core.Services
 
                 return false;
             }
+        }
+
+        public void Dispose()
+        {
+            _smtpClient.Dispose();
         }
     }
 }
