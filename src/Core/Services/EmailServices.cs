@@ -21,7 +21,7 @@ namespace Core.Services
                 Port = int.Parse(Environment.GetEnvironmentVariable("SMTP_PORT") ?? "587"),
                 EnableSsl = Environment.GetEnvironmentVariable("SMTP_SSL") != "false",
                 UseDefaultCredentials = false,
-                Credentials = new System.Net.NetworkCredential(emailSender, "SMTP_APP_PASSWORD")
+                Credentials = new System.Net.NetworkCredential(emailSender, Environment.GetEnvironmentVariable("SMTP_PASSWORD"))
             };
         }
 
