@@ -1,4 +1,5 @@
 using Core.Interfaces.Core;
+using Core.Interfaces.Database;
 using Core.Models;
 
 namespace Core.Services
@@ -6,10 +7,10 @@ namespace Core.Services
 
     public class AuthorizationServices : IAuthorizationServices
     {
-        private readonly Core.Interfaces.Database.IAuthRepo _authRepo;
+        private readonly IAuthRepo _authRepo;
         private readonly EmailServices _emailServices;
 
-        public AuthorizationServices(Core.Interfaces.Database.IAuthRepo authRepo, EmailServices emailServices)
+        public AuthorizationServices(IAuthRepo authRepo, EmailServices emailServices)
         {
             _authRepo = authRepo;
             _emailServices = emailServices;

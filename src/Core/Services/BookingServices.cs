@@ -1,16 +1,18 @@
 using Core.Interfaces.Core;
+using Core.Interfaces.Database;
+using Core.Interfaces.ICalHandler;
 using Core.Models;
 
 namespace Core.Services
 {
     public class BookingServices : IBookingService
     {
-        private readonly Core.Interfaces.ICalHandler.IICalanderServices _icalServices;
+        private readonly IICalanderServices _icalServices;
         private readonly EmailServices _emailServices;
-        private readonly Core.Interfaces.Database.IBookingRepo _bookingRepo;
-        private readonly Core.Interfaces.Core.IDateService _dateService;
+        private readonly IBookingRepo _bookingRepo;
+        private readonly IDateService _dateService;
 
-        public BookingServices(Core.Interfaces.ICalHandler.IICalanderServices icalServices, EmailServices emailServices, Core.Interfaces.Database.IBookingRepo bookingRepo, Core.Interfaces.Core.IDateService dateService)
+        public BookingServices(IICalanderServices icalServices, EmailServices emailServices, IBookingRepo bookingRepo, IDateService dateService)
     {
         _icalServices = icalServices;
         _emailServices = emailServices;
