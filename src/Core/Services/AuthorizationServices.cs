@@ -29,8 +29,7 @@ namespace Core.Services
 
         public async Task<bool> GenerateNewKey()
         {
-            var thisDay = DateTime.Now;
-            var validTo = thisDay.AddMonths(6);
+            var validTo = DateTime.Now.AddMonths(6);
             var key = await _authRepo.CreateNewKey(validTo);
             if(key != null && _emailServices.SendAuthKey(key)){
                 return true;
